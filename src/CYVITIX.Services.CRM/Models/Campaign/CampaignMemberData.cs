@@ -1,0 +1,7 @@
+namespace CYVITIX.Services.CRM.Models.Campaign
+{
+    public class CampaignMemberData
+    {
+        public string RemoteContactId { get; set; } = string.Empty;
+    }
+}

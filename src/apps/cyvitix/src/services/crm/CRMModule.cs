@@ -1,0 +1,10 @@
+using Microsoft.Extensions.DependencyInjection;
+using ServiceRegister;
+
+namespace CYVITIX.Services.CRM;
+
+public class CRMModule : IModule
+{
+    public CRMModule () { }
+
+}
