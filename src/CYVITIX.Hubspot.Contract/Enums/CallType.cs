@@ -1,0 +1,8 @@
+namespace CYVITIX.Hubspot.Contract.Enums
+{
+    public enum CallType
+    {
+        Inbound,
+        Outbound
+    }
+}

@@ -1,0 +1,7 @@
+namespace CYVITIX.Hubspot.Contract.Enums
+{
+    public enum CaseStatus
+    {
+        New
+    }
+}

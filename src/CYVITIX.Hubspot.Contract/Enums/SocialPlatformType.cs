@@ -1,0 +1,9 @@
+namespace CYVITIX.Hubspot.Contract.Enums
+{
+    public enum SocialPlatformType
+    {
+        Facebook,
+        LinkedIn,
+        Twitter
+    }
+}

@@ -1,0 +1,16 @@
+using CYVITIX.Hubspot.Contract.Enums;
+
+namespace CYVITIX.Hubspot.Contract.Models
+{
+    public class SocialInfoData
+    {
+        public SocialInfoData(SocialPlatformType socialPlatform, string remoteReference)
+        {
+            SocialPlatform = socialPlatform;
+            RemoteReference = remoteReference;
+        }
+
+        public SocialPlatformType SocialPlatform { get; set; }
+        public string RemoteReference { get; set; }
+    }
+}

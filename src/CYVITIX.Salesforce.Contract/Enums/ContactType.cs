@@ -1,0 +1,8 @@
+namespace CYVITIX.Salesforce.Contract.Enums
+{
+    public enum ContactType
+    {
+        Lead,
+        Contact
+    }
+}

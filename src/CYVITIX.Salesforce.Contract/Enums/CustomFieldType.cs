@@ -1,0 +1,11 @@
+namespace CYVITIX.Salesforce.Contract.Enums
+{
+    public enum CustomFieldType
+    {
+        Boolean,
+        Text,
+        Picklist,
+        MultiPicklist,
+        Number
+    }
+}

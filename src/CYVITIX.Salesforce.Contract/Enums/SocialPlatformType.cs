@@ -1,0 +1,9 @@
+namespace CYVITIX.Salesforce.Contract.Enums
+{
+    public enum SocialPlatformType
+    {
+        Facebook,
+        LinkedIn,
+        Twitter
+    }
+}

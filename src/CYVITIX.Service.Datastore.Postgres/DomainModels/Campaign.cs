@@ -1,0 +1,7 @@
+namespace CYVITIX.Service.Datastore.Postgres.DomainModels
+{
+    public class Campaign
+    {
+        public string? Name { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace CYVITIX.Service.Datastore.Postgres.Enums
+{
+    public enum CustomFieldType
+    {
+        Boolean,
+        Text,
+        Picklist,
+        MultiPicklist,
+        Number
+    }
+}

@@ -1,0 +1,8 @@
+namespace CYVITIX.Service.Datastore.Postgres.Enums
+{
+    public enum EmailBodyType
+    {
+        Html,
+        Text
+    }
+}

@@ -1,0 +1,7 @@
+namespace CYVITIX.Service.Datastore.Postgres.Enums
+{
+    public enum GDPRStatus
+    {
+        Consented
+    }
+}

@@ -1,0 +1,9 @@
+namespace CYVITIX.Service.Datastore.Postgres.Enums
+{
+    public enum SocialPlatformType
+    {
+        Facebook,
+        Twitter,
+        Linkedin
+    }
+}
