@@ -43,7 +43,7 @@ namespace CYVITIX.Services.CRM.Models.Extensions
                 Name = data.Name ?? string.Empty,
                 Industry = data.Industry,
                 Phone = data.Phone,
-                Website = data.Phone
+                Website = data.Website
             };
         }
 
