@@ -1,5 +1,4 @@
 using CYVITIX.Service.Base.Models.Request;
-using CYVITIX.Services.CRM;
 using CYVITIX.Services.CRM.Models;
 using CYVITIX.Services.CRM.Models.Extensions;
 using CYVITIX.Services.CRM.Services;
