@@ -105,6 +105,7 @@ namespace CYVITIX.Salesforce.Connector
             {
                 string remoteId = _store.NewId("001");
                 tenant.Accounts[remoteId] = ToAccount(remoteId, request);
+                SetCustomFields(tenant, remoteId, request.CustomFields);
                 return new CreateAccountResponse { RemoteId = remoteId };
             });
         }
@@ -120,6 +121,7 @@ namespace CYVITIX.Salesforce.Connector
                 }
 
                 tenant.Accounts[remoteId] = ToAccount(remoteId, request);
+                SetCustomFields(tenant, remoteId, request.CustomFields);
                 return new CreateAccountResponse { RemoteId = remoteId };
             });
         }

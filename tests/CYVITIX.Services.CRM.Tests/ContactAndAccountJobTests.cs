@@ -114,11 +114,12 @@ namespace CYVITIX.Services.CRM.Tests
             string tenant = ConnectorFixture.NewTenant();
             CRMAccountData account = new CRMAccountData { Name = "Acme", Website = "https://acme.example", Phone = "+44 3", Industry = "Retail" };
 
-            ActionCrmResponse response = await _connector.Crm.CreateAccountAsync(tenant, false, "user-1", account, new Dictionary<string, string>());
+            ActionCrmResponse response = await _connector.Crm.CreateAccountAsync(tenant, false, "user-1", account, new Dictionary<string, string> { ["Tier__c"] = "Silver" });
 
             Assert.True(response.Success);
             Salesforce.Contract.Models.Accounts.AccountData stored = _connector.Tenant(tenant).Accounts[response.RemoteId!];
             Assert.Equal(("Acme", "https://acme.example", "+44 3", "Retail"), (stored.Name, stored.Website, stored.Phone, stored.Industry));
+            Assert.Equal("Silver", _connector.Tenant(tenant).CustomFieldValues[response.RemoteId!]["Tier__c"]);
         }
 
         [Fact]
@@ -127,9 +128,10 @@ namespace CYVITIX.Services.CRM.Tests
             string tenant = ConnectorFixture.NewTenant();
             string remoteId = await _connector.CreateAccountAsync(tenant);
 
-            ActionCrmResponse response = await _connector.Crm.UpdateAccountAsync(tenant, false, "user-1", remoteId, new CRMAccountData { Name = "Acme Group", Industry = "Energy" });
+            ActionCrmResponse response = await _connector.Crm.UpdateAccountAsync(tenant, false, "user-1", remoteId, new CRMAccountData { Name = "Acme Group", Industry = "Energy" }, new Dictionary<string, string> { ["Tier__c"] = "Gold" });
 
             Assert.Equal(remoteId, response.RemoteId);
+            Assert.Equal("Gold", _connector.Tenant(tenant).CustomFieldValues[remoteId]["Tier__c"]);
             Assert.Equal(("Acme Group", "Energy"), (_connector.Tenant(tenant).Accounts[remoteId].Name, _connector.Tenant(tenant).Accounts[remoteId].Industry));
         }
 

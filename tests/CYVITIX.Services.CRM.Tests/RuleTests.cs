@@ -4,6 +4,7 @@ using CYVITIX.Service.Datastore.Postgres.Enums;
 using CYVITIX.Service.Datastore.Postgres.Models.Contacts;
 using CYVITIX.Services.CRM.Models;
 using CYVITIX.Services.CRM.Models.Accounts;
+using CYVITIX.Services.CRM.Models.Extensions;
 
 namespace CYVITIX.Services.CRM.Tests
 {
@@ -80,6 +81,19 @@ namespace CYVITIX.Services.CRM.Tests
 
             Salesforce.Contract.Models.Activities.CreateEmailActivityRequest stored = _connector.Tenant(tenant).Emails[response.RemoteId!];
             Assert.Equal((null, "Hi", string.Empty), (stored.HtmlBody, stored.TextBody, stored.FromAddress));
+        }
+
+        [Fact]
+        public void SocialPlatformsKeepTheirNetworkBothWays()
+        {
+            Assert.Equal(Salesforce.Contract.Enums.SocialPlatformType.Twitter, SocialPlatformType.Twitter.ToSalesforceEnum());
+            Assert.Equal(Salesforce.Contract.Enums.SocialPlatformType.LinkedIn, SocialPlatformType.Linkedin.ToSalesforceEnum());
+            Assert.Equal(Hubspot.Contract.Enums.SocialPlatformType.Twitter, SocialPlatformType.Twitter.ToHubspotEnum());
+            Assert.Equal(Hubspot.Contract.Enums.SocialPlatformType.LinkedIn, SocialPlatformType.Linkedin.ToHubspotEnum());
+            Assert.Equal(SocialPlatformType.Twitter, Salesforce.Contract.Enums.SocialPlatformType.Twitter.ToCrmEnum());
+            Assert.Equal(SocialPlatformType.Linkedin, Salesforce.Contract.Enums.SocialPlatformType.LinkedIn.ToCrmEnum());
+            Assert.Equal(SocialPlatformType.Twitter, Hubspot.Contract.Enums.SocialPlatformType.Twitter.ToCrmEnum());
+            Assert.Equal(SocialPlatformType.Linkedin, Hubspot.Contract.Enums.SocialPlatformType.LinkedIn.ToCrmEnum());
         }
     }
 }

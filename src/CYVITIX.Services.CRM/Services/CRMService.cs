@@ -943,7 +943,8 @@ namespace CYVITIX.Services.CRM.Services
                 Industry = account.Industry,
                 AddressInformation = account.AddressInformation.ToSalesforceDataModel(),
                 UserId = userId,
-                IsPackageInstall = isPackageInstall
+                IsPackageInstall = isPackageInstall,
+                CustomFields = customFields
             };
 
             CreateAccountResponse response = await accountService.CreateAccountAsync(request, ConfigureCallContext(tenantCode, cancellationToken)).ConfigureAwait(false);
@@ -973,6 +974,7 @@ namespace CYVITIX.Services.CRM.Services
                 AddressInformation = account.AddressInformation.ToSalesforceDataModel(),
                 UserId = userId,
                 IsPackageInstall = isPackageInstall,
+                CustomFields = customFields,
             };
 
             CreateAccountResponse response = await accountService.UpdateAccountAsync(request, ConfigureCallContext(tenantCode, cancellationToken)).ConfigureAwait(false);

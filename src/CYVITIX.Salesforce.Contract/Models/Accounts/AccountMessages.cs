@@ -24,6 +24,7 @@ namespace CYVITIX.Salesforce.Contract.Models.Accounts
         public AddressInformationData? AddressInformation { get; set; }
         public string? UserId { get; set; }
         public bool IsPackageInstall { get; set; }
+        public Dictionary<string, string>? CustomFields { get; set; }
     }
 
     public class CreateAccountResponse : GrpcResponse

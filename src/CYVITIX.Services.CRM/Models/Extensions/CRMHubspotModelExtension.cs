@@ -27,9 +27,9 @@ namespace CYVITIX.Services.CRM.Models.Extensions
                 case SDTS.SocialPlatformType.Facebook:
                     return Hubspot.Contract.Enums.SocialPlatformType.Facebook;
                 case SDTS.SocialPlatformType.Twitter:
-                    return Hubspot.Contract.Enums.SocialPlatformType.LinkedIn;
-                case SDTS.SocialPlatformType.Linkedin:
                     return Hubspot.Contract.Enums.SocialPlatformType.Twitter;
+                case SDTS.SocialPlatformType.Linkedin:
+                    return Hubspot.Contract.Enums.SocialPlatformType.LinkedIn;
                 default:
                     return Hubspot.Contract.Enums.SocialPlatformType.Facebook;
             }
@@ -68,11 +68,11 @@ namespace CYVITIX.Services.CRM.Models.Extensions
             switch (platformType)
             {
                 case Hubspot.Contract.Enums.SocialPlatformType.Twitter:
-                    return SDTS.SocialPlatformType.Linkedin;
+                    return SDTS.SocialPlatformType.Twitter;
                 case Hubspot.Contract.Enums.SocialPlatformType.Facebook:
                     return SDTS.SocialPlatformType.Facebook;
                 case Hubspot.Contract.Enums.SocialPlatformType.LinkedIn:
-                    return SDTS.SocialPlatformType.Twitter;
+                    return SDTS.SocialPlatformType.Linkedin;
                 default:
                     return SDTS.SocialPlatformType.Twitter;
             }

@@ -27,9 +27,9 @@ namespace CYVITIX.Services.CRM.Models.Extensions
                 case SDTS.SocialPlatformType.Facebook:
                     return Salesforce.Contract.Enums.SocialPlatformType.Facebook;
                 case SDTS.SocialPlatformType.Twitter:
-                    return Salesforce.Contract.Enums.SocialPlatformType.LinkedIn;
-                case SDTS.SocialPlatformType.Linkedin:
                     return Salesforce.Contract.Enums.SocialPlatformType.Twitter;
+                case SDTS.SocialPlatformType.Linkedin:
+                    return Salesforce.Contract.Enums.SocialPlatformType.LinkedIn;
                 default:
                     return Salesforce.Contract.Enums.SocialPlatformType.Facebook;
             }
@@ -69,11 +69,11 @@ namespace CYVITIX.Services.CRM.Models.Extensions
             switch (platformType)
             {
                 case Salesforce.Contract.Enums.SocialPlatformType.Twitter:
-                    return SDTS.SocialPlatformType.Linkedin;
+                    return SDTS.SocialPlatformType.Twitter;
                 case Salesforce.Contract.Enums.SocialPlatformType.Facebook:
                     return SDTS.SocialPlatformType.Facebook;
                 case Salesforce.Contract.Enums.SocialPlatformType.LinkedIn:
-                    return SDTS.SocialPlatformType.Twitter;
+                    return SDTS.SocialPlatformType.Linkedin;
                 default:
                     return SDTS.SocialPlatformType.Twitter;
             }
