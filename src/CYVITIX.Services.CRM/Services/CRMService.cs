@@ -45,7 +45,7 @@ namespace CYVITIX.Services.CRM.Services
         public CRMService(IDiscoverableService<CYVITIX.Hubspot.Contract.Services.IActivityService> hubspotActivityService,
                           IDiscoverableService<CYVITIX.Hubspot.Contract.Services.IAccountService> hubspotAccountService,
                           IDiscoverableService<CYVITIX.Hubspot.Contract.Services.IContactService> hubspotContactService,
-                          IDiscoverableService<CYVITIX.Hubspot.Contract.Services.IObjectService> hubspotbjectService,
+                          IDiscoverableService<CYVITIX.Hubspot.Contract.Services.IObjectService> hubspotObjectService,
                           IDiscoverableService<CYVITIX.Salesforce.Contract.Services.IAccountService> salesforceAccountService,
                           IDiscoverableService<CYVITIX.Salesforce.Contract.Services.IActivityService> salesforceActivityService,
                           IDiscoverableService<CYVITIX.Salesforce.Contract.Services.IContactService> salesforceContactService,
@@ -56,7 +56,7 @@ namespace CYVITIX.Services.CRM.Services
             _hubspotAccountService = hubspotAccountService;
             _hubspotActivityService = hubspotActivityService;
             _hubspotContactService = hubspotContactService;
-            _hubspotObjectService = hubspotbjectService;
+            _hubspotObjectService = hubspotObjectService;
             _salesforceAccountService = salesforceAccountService;
             _salesforceActivityService = salesforceActivityService;
             _salesforceContactService = salesforceContactService;
@@ -68,7 +68,7 @@ namespace CYVITIX.Services.CRM.Services
         public CRMService(IDiscoverableService<CYVITIX.Hubspot.Contract.Services.IAccountService> hubspotAccountService,
                           IDiscoverableService<CYVITIX.Hubspot.Contract.Services.IActivityService> hubspotActivityService,
                           IDiscoverableService<CYVITIX.Hubspot.Contract.Services.IContactService> hubspotContactService,
-                          IDiscoverableService<CYVITIX.Hubspot.Contract.Services.IObjectService> hubspotbjectService,
+                          IDiscoverableService<CYVITIX.Hubspot.Contract.Services.IObjectService> hubspotObjectService,
                           IDiscoverableService<CYVITIX.Salesforce.Contract.Services.IAccountService> salesforceAccountService,
                           IDiscoverableService<CYVITIX.Salesforce.Contract.Services.IActivityService> salesforceActivityService,
                           IDiscoverableService<CYVITIX.Salesforce.Contract.Services.IContactService> salesforceContactService,
@@ -79,7 +79,7 @@ namespace CYVITIX.Services.CRM.Services
             _hubspotAccountService = hubspotAccountService;
             _hubspotActivityService = hubspotActivityService;
             _hubspotContactService = hubspotContactService;
-            _hubspotObjectService = hubspotbjectService;
+            _hubspotObjectService = hubspotObjectService;
             _salesforceActivityService = salesforceActivityService;
             _salesforceContactService = salesforceContactService;
             _salesforceObjectService = salesforceObjectService;
@@ -191,9 +191,9 @@ namespace CYVITIX.Services.CRM.Services
             return await GetSalesforceCandidateCampaignsAsync(tenantCode, userId, pagedRequest, searchTerm, cancellationToken).ConfigureAwait(false);
         }
 
-        public async Task<ListCrmResponse<CampaignDocumentMetadata>> GetCampaignDocumentMetadataAsync(string tenantCode, string? userId, string remoteCampaginId, CancellationToken cancellationToken = default)
+        public async Task<ListCrmResponse<CampaignDocumentMetadata>> GetCampaignDocumentMetadataAsync(string tenantCode, string? userId, string remoteCampaignId, CancellationToken cancellationToken = default)
         {
-            return await GetSalesforceCampaignDocumentMetadataAsync(tenantCode, userId, remoteCampaginId, cancellationToken).ConfigureAwait(false);
+            return await GetSalesforceCampaignDocumentMetadataAsync(tenantCode, userId, remoteCampaignId, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<ObjectCrmResponse<byte[]>> GetCampaignDocumentContentAsync(string tenantCode,
@@ -203,10 +203,10 @@ namespace CYVITIX.Services.CRM.Services
         }
 
         public async Task<PagedCrmResponse<string>> GetCampaignMembersAsync(string tenantCode,
-            string? userId, GrpcPagedRequest pagedRequest, string remoteCampaginId, CancellationToken cancellationToken = default)
+            string? userId, GrpcPagedRequest pagedRequest, string remoteCampaignId, CancellationToken cancellationToken = default)
 
         {
-            return await GetSalesforceCampaignMembersAsync(tenantCode, userId, pagedRequest, remoteCampaginId, cancellationToken).ConfigureAwait(false);
+            return await GetSalesforceCampaignMembersAsync(tenantCode, userId, pagedRequest, remoteCampaignId, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<ObjectCrmResponse<CRMCustomField>> GetCustomFieldMetadataAsync(string tenantCode,
@@ -227,9 +227,9 @@ namespace CYVITIX.Services.CRM.Services
             return await GetSalesforceAllCustomFieldMetadataAsync(tenantCode, userId, pagedData, objectType, cancellationToken).ConfigureAwait(false);
         }
 
-        public async Task<ObjectCrmResponse<CampaignData>> GetCampaignAsync(string tenantCode, string? userId, string remoteCampaginId, CancellationToken cancellationToken = default)
+        public async Task<ObjectCrmResponse<CampaignData>> GetCampaignAsync(string tenantCode, string? userId, string remoteCampaignId, CancellationToken cancellationToken = default)
         {
-            return await GetSalesforceCampaignAsync(tenantCode, userId, remoteCampaginId, cancellationToken).ConfigureAwait(false);
+            return await GetSalesforceCampaignAsync(tenantCode, userId, remoteCampaignId, cancellationToken).ConfigureAwait(false);
         }
 
 
@@ -534,8 +534,8 @@ namespace CYVITIX.Services.CRM.Services
 
         private async Task<PagedCrmResponse<CRMAccountData>> ListHubspotAccountsAsync(string tenantCode, string? userId, GrpcPagedRequest pagedData, CancellationToken cancellationToken)
         {
-            CYVITIX.Hubspot.Contract.Services.IAccountService? objectService = await _hubspotAccountService.GetServiceAsync(cancellationToken).ConfigureAwait(false);
-            if (objectService is null)
+            CYVITIX.Hubspot.Contract.Services.IAccountService? accountService = await _hubspotAccountService.GetServiceAsync(cancellationToken).ConfigureAwait(false);
+            if (accountService is null)
             {
                 return new PagedCrmResponse<CRMAccountData>
                 {
@@ -544,7 +544,7 @@ namespace CYVITIX.Services.CRM.Services
             }
 
             CYVITIX.Hubspot.Contract.Models.Accounts.ListAccountsRequest request = new CYVITIX.Hubspot.Contract.Models.Accounts.ListAccountsRequest(pagedData);
-            CYVITIX.Hubspot.Contract.Models.Accounts.ListAccountsResponse response = await objectService.ListAccountsAsync(request, ConfigureCallContext(tenantCode, cancellationToken)).ConfigureAwait(false);
+            CYVITIX.Hubspot.Contract.Models.Accounts.ListAccountsResponse response = await accountService.ListAccountsAsync(request, ConfigureCallContext(tenantCode, cancellationToken)).ConfigureAwait(false);
             if (response.Error is not null)
             {
                 return new PagedCrmResponse<CRMAccountData>
@@ -1254,10 +1254,10 @@ namespace CYVITIX.Services.CRM.Services
                 };
             }
 
-            CampaignDocumentMetadata[] crmCampaigns = response.Data.Select(x => x.ToCrmModel()).ToArray();
+            CampaignDocumentMetadata[] crmDocuments = response.Data.Select(x => x.ToCrmModel()).ToArray();
             return new ListCrmResponse<CampaignDocumentMetadata>
             {
-                Data = crmCampaigns
+                Data = crmDocuments
             };
         }
 
@@ -1334,8 +1334,8 @@ namespace CYVITIX.Services.CRM.Services
             string? userId,
             CRMObjectType objectType, string remotePropertyName, CancellationToken cancellationToken)
         {
-            ICustomFieldService? campaignService = await _salesforceCustomFieldService.GetServiceAsync(cancellationToken).ConfigureAwait(false);
-            if (campaignService is null)
+            ICustomFieldService? customFieldService = await _salesforceCustomFieldService.GetServiceAsync(cancellationToken).ConfigureAwait(false);
+            if (customFieldService is null)
             {
                 return new ObjectCrmResponse<CRMCustomField>
                 {
@@ -1350,7 +1350,7 @@ namespace CYVITIX.Services.CRM.Services
                 ObjectType = objectType.ToSalesforceEnum()
             };
 
-            GetCustomFieldMetadataResponse response = await campaignService.GetCustomFieldMetadataAsync(request, ConfigureCallContext(tenantCode, cancellationToken)).ConfigureAwait(false);
+            GetCustomFieldMetadataResponse response = await customFieldService.GetCustomFieldMetadataAsync(request, ConfigureCallContext(tenantCode, cancellationToken)).ConfigureAwait(false);
             if (response.Error is not null)
             {
                 return new ObjectCrmResponse<CRMCustomField>
@@ -1400,8 +1400,8 @@ namespace CYVITIX.Services.CRM.Services
             string? userId,
             CRMObjectType objectType, string remoteObjectId, CancellationToken cancellationToken)
         {
-            ICustomFieldService? campaignService = await _salesforceCustomFieldService.GetServiceAsync(cancellationToken).ConfigureAwait(false);
-            if (campaignService is null)
+            ICustomFieldService? customFieldService = await _salesforceCustomFieldService.GetServiceAsync(cancellationToken).ConfigureAwait(false);
+            if (customFieldService is null)
             {
                 return new ObjectCrmResponse<Dictionary<string, string>>
                 {
@@ -1416,7 +1416,7 @@ namespace CYVITIX.Services.CRM.Services
                 UserId = userId
             };
 
-            GetCustomFieldDataResponse response = await campaignService.GetCustomFieldDataAsync(request, ConfigureCallContext(tenantCode, cancellationToken)).ConfigureAwait(false);
+            GetCustomFieldDataResponse response = await customFieldService.GetCustomFieldDataAsync(request, ConfigureCallContext(tenantCode, cancellationToken)).ConfigureAwait(false);
             if (response.Error is not null)
             {
                 return new ObjectCrmResponse<Dictionary<string, string>>
@@ -1438,8 +1438,8 @@ namespace CYVITIX.Services.CRM.Services
             Dictionary<string, string> customFields,
             CancellationToken cancellationToken)
         {
-            ICustomFieldService? campaignService = await _salesforceCustomFieldService.GetServiceAsync(cancellationToken).ConfigureAwait(false);
-            if (campaignService is null)
+            ICustomFieldService? customFieldService = await _salesforceCustomFieldService.GetServiceAsync(cancellationToken).ConfigureAwait(false);
+            if (customFieldService is null)
             {
                 return new ActionCrmResponse
                 {
@@ -1452,7 +1452,7 @@ namespace CYVITIX.Services.CRM.Services
                 customFields,
                 userId);
 
-            UpdateCustomFieldsResponse response = await campaignService.UpdateCustomFieldsAsync(request, ConfigureCallContext(tenantCode, cancellationToken)).ConfigureAwait(false);
+            UpdateCustomFieldsResponse response = await customFieldService.UpdateCustomFieldsAsync(request, ConfigureCallContext(tenantCode, cancellationToken)).ConfigureAwait(false);
             if (response.Error is not null)
             {
                 return new ActionCrmResponse
@@ -1468,8 +1468,8 @@ namespace CYVITIX.Services.CRM.Services
             string? userId,
             GrpcPagedRequest pagedData, CRMObjectType objectType, CancellationToken cancellationToken)
         {
-            ICustomFieldService? campaignService = await _salesforceCustomFieldService.GetServiceAsync(cancellationToken).ConfigureAwait(false);
-            if (campaignService is null)
+            ICustomFieldService? customFieldService = await _salesforceCustomFieldService.GetServiceAsync(cancellationToken).ConfigureAwait(false);
+            if (customFieldService is null)
             {
                 return new PagedCrmResponse<CRMCustomField>
                 {
@@ -1481,7 +1481,7 @@ namespace CYVITIX.Services.CRM.Services
                 pagedData,
                 objectType.ToSalesforceEnum());
 
-            GetAllCustomFieldMetadataResponse response = await campaignService.GetAllCustomFieldMetadataAsync(request, ConfigureCallContext(tenantCode, cancellationToken)).ConfigureAwait(false);
+            GetAllCustomFieldMetadataResponse response = await customFieldService.GetAllCustomFieldMetadataAsync(request, ConfigureCallContext(tenantCode, cancellationToken)).ConfigureAwait(false);
             if (response.Error is not null)
             {
                 return new PagedCrmResponse<CRMCustomField>

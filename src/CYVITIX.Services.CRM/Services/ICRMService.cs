@@ -30,7 +30,7 @@ namespace CYVITIX.Services.CRM.Services
 
         // Account
         Task<ActionCrmResponse> CreateAccountAsync(string tenantCode, bool isPackageInstall, string userId, CRMAccountData account, Dictionary<string, string> customFields, CancellationToken cancellationToken = default);
-        Task<ActionCrmResponse> UpdateAccountAsync(string tenantCode, bool isPackageInstall, string userId, string remoteAccountid, CRMAccountData account, Dictionary<string, string> customFields = null, CancellationToken cancellationToken = default);
+        Task<ActionCrmResponse> UpdateAccountAsync(string tenantCode, bool isPackageInstall, string userId, string remoteAccountId, CRMAccountData account, Dictionary<string, string> customFields = null, CancellationToken cancellationToken = default);
         Task<ObjectCrmResponse<CRMAccountData>> GetAccountAsync(string tenantCode, string userId, string remoteAccountId, CancellationToken cancellationToken = default);
         Task<PagedCrmResponse<CRMAccountData>> ListAccountAsync(string tenantCode, string userId, GrpcPagedRequest pagedData, CancellationToken cancellationToken = default);
         Task<ActionCrmResponse> DeleteAccountAsync(string tenantCode, string userId, string remoteAccountId, CancellationToken cancellationToken = default);
@@ -46,9 +46,9 @@ namespace CYVITIX.Services.CRM.Services
 
         // Campaign
         Task<PagedCrmResponse<CampaignData>> GetCandidateCampaignsAsync(string tenantCode, string userId, GrpcPagedRequest pagedRequest, string searchTerm = null, CancellationToken cancellationToken = default);
-        Task<ListCrmResponse<CampaignDocumentMetadata>> GetCampaignDocumentMetadataAsync(string tenantCode, string userId, string remoteCampaginId, CancellationToken cancellationToken = default);
+        Task<ListCrmResponse<CampaignDocumentMetadata>> GetCampaignDocumentMetadataAsync(string tenantCode, string userId, string remoteCampaignId, CancellationToken cancellationToken = default);
         Task<ObjectCrmResponse<byte[]>> GetCampaignDocumentContentAsync(string tenantCode, string userId, string remoteDocumentId, CancellationToken cancellationToken = default);
-        Task<PagedCrmResponse<string>> GetCampaignMembersAsync(string tenantCode, string userId, GrpcPagedRequest pagedRequest, string remoteCampaginId, CancellationToken cancellationToken = default);
+        Task<PagedCrmResponse<string>> GetCampaignMembersAsync(string tenantCode, string userId, GrpcPagedRequest pagedRequest, string remoteCampaignId, CancellationToken cancellationToken = default);
 
         // Custom Fields
         Task<PagedCrmResponse<CRMCustomField>> GetAllCustomFieldMetadataAsync(string tenantCode, string userId, GrpcPagedRequest pagedRequest, CRMObjectType objectType, CancellationToken cancellationToken = default);
@@ -57,7 +57,7 @@ namespace CYVITIX.Services.CRM.Services
         Task<ActionCrmResponse> UpdateCustomFieldDataAsync(string tenantCode, string userId, CRMObjectType objectType, string remoteObjectId, Dictionary<string, string> customFields, CancellationToken cancellationToken = default);
 
         // Campaign Only
-        public Task<ObjectCrmResponse<CampaignData>> GetCampaignAsync(string tenantCode, string userId, string remoteCampaginId, CancellationToken cancellationToken = default);
+        public Task<ObjectCrmResponse<CampaignData>> GetCampaignAsync(string tenantCode, string userId, string remoteCampaignId, CancellationToken cancellationToken = default);
 
         Task<ActionCrmResponse> CreateBookmarkDefinitionAsync(string tenantCode, string userId, CreateBookmarkDefinitionRequest request, CancellationToken cancellationToken = default);
         Task<ActionCrmResponse> CreateBookmarkAsync(string tenantCode, string userId, CreateBookmarkRequest request, CancellationToken cancellationToken = default);
