@@ -13,6 +13,7 @@ using CYVITIX.Service.Base.Services.Discovery;
 using CYVITIX.Service.Datastore.Postgres.DomainModels;
 using CYVITIX.Service.Datastore.Postgres.Enums;
 using CYVITIX.Service.Datastore.Postgres.Models.Contacts;
+using CYVITIX.Services.CRM.Constants;
 using CYVITIX.Services.CRM.Enums;
 using CYVITIX.Services.CRM.Models;
 using CYVITIX.Services.CRM.Models.Accounts;
@@ -655,8 +656,8 @@ namespace CYVITIX.Services.CRM.Services
 
             CYVITIX.Hubspot.Contract.Enums.CallType? callType = callRecord.CallDirection switch
             {
-                "IncomingCall" => CYVITIX.Hubspot.Contract.Enums.CallType.Inbound,
-                "OutgoingCall" => CYVITIX.Hubspot.Contract.Enums.CallType.Outbound,
+                CallDirection.IncomingCall => CYVITIX.Hubspot.Contract.Enums.CallType.Inbound,
+                CallDirection.OutgoingCall => CYVITIX.Hubspot.Contract.Enums.CallType.Outbound,
                 _ => CYVITIX.Hubspot.Contract.Enums.CallType.Inbound
             };
 
@@ -700,8 +701,8 @@ namespace CYVITIX.Services.CRM.Services
 
             CYVITIX.Hubspot.Contract.Enums.CallType? callType = callRecord.CallDirection switch
             {
-                "IncomingCall" => CYVITIX.Hubspot.Contract.Enums.CallType.Inbound,
-                "OutgoingCall" => CYVITIX.Hubspot.Contract.Enums.CallType.Outbound,
+                CallDirection.IncomingCall => CYVITIX.Hubspot.Contract.Enums.CallType.Inbound,
+                CallDirection.OutgoingCall => CYVITIX.Hubspot.Contract.Enums.CallType.Outbound,
                 _ => CYVITIX.Hubspot.Contract.Enums.CallType.Inbound
             };
 
