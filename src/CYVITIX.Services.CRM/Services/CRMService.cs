@@ -81,9 +81,6 @@ namespace CYVITIX.Services.CRM.Services
             _hubspotActivityService = hubspotActivityService;
             _hubspotContactService = hubspotContactService;
             _hubspotObjectService = hubspotObjectService;
-            _salesforceActivityService = salesforceActivityService;
-            _salesforceContactService = salesforceContactService;
-            _salesforceObjectService = salesforceObjectService;
             _salesforceAccountService = salesforceAccountService;
             _salesforceActivityService = salesforceActivityService;
             _salesforceContactService = salesforceContactService;
@@ -284,11 +281,11 @@ namespace CYVITIX.Services.CRM.Services
         }
 
 
-        private static global::CYVITIX.Hubspot.Contract.Models.AddressInformationData? ToDataModel(AddressInformation? addressInformation)
+        private static CYVITIX.Hubspot.Contract.Models.AddressInformationData? ToDataModel(AddressInformation? addressInformation)
         {
             if (addressInformation is not null)
             {
-                return new global::CYVITIX.Hubspot.Contract.Models.AddressInformationData
+                return new CYVITIX.Hubspot.Contract.Models.AddressInformationData
                 {
                     Street = addressInformation.Street,
                     City = addressInformation.City,
