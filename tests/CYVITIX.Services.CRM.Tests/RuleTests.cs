@@ -1,3 +1,5 @@
+using System.Net.NetworkInformation;
+using CYVITIX.Salesforce.Contract.Services;
 using CYVITIX.Service.Base.Models.Request;
 using CYVITIX.Service.Datastore.Postgres.DomainModels;
 using CYVITIX.Service.Datastore.Postgres.Enums;
@@ -5,6 +7,10 @@ using CYVITIX.Service.Datastore.Postgres.Models.Contacts;
 using CYVITIX.Services.CRM.Models;
 using CYVITIX.Services.CRM.Models.Accounts;
 using CYVITIX.Services.CRM.Models.Extensions;
+using CYVITIX.Services.CRM.Services;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using ServiceRegister;
 
 namespace CYVITIX.Services.CRM.Tests
 {
@@ -81,6 +87,42 @@ namespace CYVITIX.Services.CRM.Tests
 
             Salesforce.Contract.Models.Activities.CreateEmailActivityRequest stored = _connector.Tenant(tenant).Emails[response.RemoteId!];
             Assert.Equal((null, "Hi", string.Empty), (stored.HtmlBody, stored.TextBody, stored.FromAddress));
+        }
+
+        [Fact]
+        public async Task ConnectionToTheConnectorClosesWhenItsAddressChangesAndAtShutdown()
+        {
+            string address = _connector.App.Urls.Single();
+            int port = new Uri(address).Port;
+            IConfiguration configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?> { [SalesforceConnector.ServiceName] = address }).Build();
+            ServiceCollection services = new ServiceCollection();
+            services.AddSingleton(configuration);
+            services.RegisterModule<CRMModule>();
+            services.ConfigureCrmResolver();
+            ServiceProvider provider = services.BuildServiceProvider();
+            ICRMService crm = provider.GetRequiredService<ICRMService>();
+            int before = OpenConnections(port);
+
+            Assert.True((await crm.ListAccountAsync(ConnectorFixture.NewTenant(), "user-1", new GrpcPagedRequest())).Success);
+            configuration[SalesforceConnector.ServiceName] = address + "/";
+            Assert.True((await crm.ListAccountAsync(ConnectorFixture.NewTenant(), "user-1", new GrpcPagedRequest())).Success);
+
+            Assert.Equal(before + 1, await OpenConnectionsSettledAsync(port, before + 1));
+            await provider.DisposeAsync();
+            Assert.Equal(before, await OpenConnectionsSettledAsync(port, before));
+        }
+
+        private static int OpenConnections(int port) =>
+            IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections().Count(c => c.RemoteEndPoint.Port == port && c.State == TcpState.Established);
+
+        private static async Task<int> OpenConnectionsSettledAsync(int port, int expected)
+        {
+            for (int attempt = 0; attempt < 50 && OpenConnections(port) != expected; attempt++)
+            {
+                await Task.Delay(100);
+            }
+
+            return OpenConnections(port);
         }
 
         [Fact]

@@ -7,9 +7,10 @@ namespace CYVITIX.Service.Base.Services.Discovery
     /// <summary>
     /// Finds a code-first gRPC service at the address that configuration holds under the service's name.
     /// </summary>
-    public abstract class DiscoverableService<T> : IDiscoverableService<T> where T : class
+    public abstract class DiscoverableService<T> : IDiscoverableService<T>, IDisposable where T : class
     {
         private readonly IConfiguration _configuration;
+        private readonly object _channelLock = new object();
         private GrpcChannel? _channel;
         private string? _address;
 
@@ -29,13 +30,26 @@ namespace CYVITIX.Service.Base.Services.Discovery
                 return Task.FromResult<T?>(null);
             }
 
-            if (_channel is null || _address != address)
+            lock (_channelLock)
             {
-                _channel = GrpcChannel.ForAddress(address);
-                _address = address;
-            }
+                if (_channel is null || _address != address)
+                {
+                    _channel?.Dispose();
+                    _channel = GrpcChannel.ForAddress(address);
+                    _address = address;
+                }
 
-            return Task.FromResult<T?>(_channel.CreateGrpcService<T>(GrpcBinder.ClientFactory));
+                return Task.FromResult<T?>(_channel.CreateGrpcService<T>(GrpcBinder.ClientFactory));
+            }
+        }
+
+        public void Dispose()
+        {
+            lock (_channelLock)
+            {
+                _channel?.Dispose();
+                _channel = null;
+            }
         }
     }
 }
