@@ -10,7 +10,6 @@ using CYVITIX.Services.CRM.Models.Extensions;
 using CYVITIX.Services.CRM.Services;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using ServiceRegister;
 
 namespace CYVITIX.Services.CRM.Tests
 {
@@ -95,11 +94,7 @@ namespace CYVITIX.Services.CRM.Tests
             string address = _connector.App.Urls.Single();
             int port = new Uri(address).Port;
             IConfiguration configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?> { [SalesforceConnector.ServiceName] = address }).Build();
-            ServiceCollection services = new ServiceCollection();
-            services.AddSingleton(configuration);
-            services.RegisterModule<CRMModule>();
-            services.ConfigureCrmResolver();
-            ServiceProvider provider = services.BuildServiceProvider();
+            ServiceProvider provider = StartTests.BuildHost(configuration);
             ICRMService crm = provider.GetRequiredService<ICRMService>();
             int before = OpenConnections(port);
 

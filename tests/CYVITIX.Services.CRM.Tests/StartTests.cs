@@ -13,11 +13,16 @@ namespace CYVITIX.Services.CRM.Tests
         public static ICRMService ResolveCrmService(IDictionary<string, string?> settings)
         {
             IConfiguration configuration = new ConfigurationBuilder().AddInMemoryCollection(settings).Build();
+            return BuildHost(configuration).GetRequiredService<ICRMService>();
+        }
+
+        public static ServiceProvider BuildHost(IConfiguration configuration)
+        {
             ServiceCollection services = new ServiceCollection();
             services.AddSingleton(configuration);
             services.RegisterModule<CRMModule>();
             services.ConfigureCrmResolver();
-            return services.BuildServiceProvider(new ServiceProviderOptions { ValidateOnBuild = true }).GetRequiredService<ICRMService>();
+            return services.BuildServiceProvider(new ServiceProviderOptions { ValidateOnBuild = true });
         }
 
         [Fact]
